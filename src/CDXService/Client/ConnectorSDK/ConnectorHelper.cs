@@ -51,6 +51,7 @@ namespace Ixvevo.Bridge.Client.SDKs.CDXConnectorSDK
         public static void CloseRPCConnection()
         {
             client.CloseConnection();
+            hasRpcConnection = false;
         }
 
         /**

@@ -49,4 +49,19 @@ namespace Ixvevo.Bridge.Client.SDKs.CDXConnectorSDK.Enums
         ServiceManager
     }
 
+    /// <summary>
+    /// This enum defines the errors of the connector operations
+    /// </summary>
+    internal enum ConnectorOperationErrors
+    {
+        HpHsaSuccess,
+        FunctionNotFound,
+        InternalServiceError,
+        ReadingDataError,
+        RequestTypeUnknown,
+        RequestTypeNotSupport,
+        RequestIndexNotSupport,
+        EncodeStringError
+    }
+
 }
