@@ -2,6 +2,7 @@ using Ixvevo.Bridge.Client.Error;
 using Ixvevo.Bridge.Client.SDKs.CDXConnectorSDK.Enums;
 using Ixvevo.Bridge.Client.Utils;
 using Ixvevo.Bridge.Logging;
+using Newtonsoft.Json;
 using Newtonsoft.Json.Linq;
 using System;
 using System.Linq;
@@ -158,7 +159,7 @@ namespace Ixvevo.Bridge.Client.SDKs.CDXConnectorSDK
                             "\"" + Constants.TASK_ID + "\"" + ":" + "\"" + TestID + "\"" + "," +         // "TaskID":"TestID"
                             "\"" + Constants.TASK_VERSION + "\"" + ":" + "\"" + TestVersion + "\"" + "," +     // "TaskVersion":"TestVersion"
                             "\"" + Constants.RETURN_CODE + "\"" + ":" + "\"" + ReturnCode + "\"" + "," +        // "ReturnCode":"ReturnCode"
-                            "\"" + Constants.RETURN_MESSAGE + "\"" + ":" + "\"" + ReturnMessage + "\"" + "," +     // "ReturnMessage":"ReturnMessage"
+                            "\"" + Constants.RETURN_MESSAGE + "\"" + ":" + JsonConvert.ToString(ReturnMessage) + "," +     // "ReturnMessage":"ReturnMessage", escaped
                             "\"" + Constants.STATUS + "\"" + ":" + "\"" + "Cancelled" + "\"" + "," +       // "Status":"Cancelled"
                             "\"" + Constants.RESULT + "\"" + ":" + "\"" + Result + "\"" +          // "Result":"Result"
                             "}" +
